@@ -15,5 +15,15 @@ namespace UndoIt
         {
             this.InitializeComponent();
         }
+
+        private void mniSettings_Click(object sender, RoutedEventArgs e)
+        {
+            App.mainWindow.OpenSettingsPage();
+        }
+
+        private void mniAbout_Click(object sender, RoutedEventArgs e)
+        {
+            App.mainWindow.OpenAboutApp();
+        }
     }
 }

@@ -181,7 +181,7 @@ namespace UndoIt
                 {
                     grdLoading.Visibility = Visibility.Collapsed;
                     tblCurrentFileScan.Visibility = Visibility.Collapsed;
-                    notificationUC.Visibility = Visibility.Visible;
+                    notificationUC.grdNotification.Visibility = Visibility.Visible;
                     notificationUC.tblNotification.Text = this.FindResource("you_have_not_slected_any_disk_or_folder_yet_or_file_not_found").ToString();
                 }
             }
@@ -348,7 +348,7 @@ namespace UndoIt
             {
                 var sfd = new System.Windows.Forms.SaveFileDialog();
                 sfd.OverwritePrompt = true;
-                sfd.InitialDirectory = Environment.ExpandEnvironmentVariables("%SystemDrive");
+                sfd.InitialDirectory = Environment.ExpandEnvironmentVariables("%SystemDrive%");
                 sfd.FileName = _undelete.Name;
                 sfd.Filter = "Any Files|*.*";
                 sfd.Title = "Select a Location";

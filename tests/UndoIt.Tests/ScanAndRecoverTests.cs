@@ -1,0 +1,75 @@
+using KFS.Disks;
+using KFS.FileSystems;
+using KFS.FileSystems.NTFS;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UndoIt;
+using Xunit;
+
+namespace UndoIt.Tests
+{
+    public class ScanAndRecoverTests
+    {
+        [Fact]
+        public void DeletedFilesAreFoundOnAnNtfsImageAndRecoveredByteForByte()
+        {
+            string folder = Directory.CreateTempSubdirectory("undoit").FullName;
+            string image = Path.Combine(folder, "volume.img");
+            string mount = Path.Combine(folder, "mnt");
+            byte[] small = Encoding.ASCII.GetBytes("a small file, kept inside its MFT record");
+            byte[] large = new byte[100000];
+            new Random(7).NextBytes(large);
+
+            Directory.CreateDirectory(mount);
+            Run($"truncate -s 8M {image} && mkntfs -F -f -q {image} && ntfs-3g {image} {mount} && mkdir -p {mount}/docs {mount}/emptied");
+            File.WriteAllBytes(Path.Combine(mount, "docs", "small.txt"), small);
+            File.WriteAllBytes(Path.Combine(mount, "docs", "large.bin"), large);
+            Run($"rm {mount}/docs/small.txt {mount}/docs/large.bin && rmdir {mount}/emptied && umount {mount}");
+
+            // The record count and the record-by-record call, as StartScan and Scanner use them.
+            FileSystemNTFS ntfs = (FileSystemNTFS)((IFileSystemStore)new WinLogicalDisk("E:", image)).FS;
+            long records = ntfs.MFT.StreamLength / (ntfs.SectorsPerMFTRecord * ntfs.BytesPerSector);
+            Dictionary<string, INodeMetadata> found = new Dictionary<string, INodeMetadata>();
+            for (long record = 0; record < records; record++)
+            {
+                INodeMetadata nodeMetadata = ntfs.GetDeletedFile(record);
+                if (nodeMetadata != null)
+                {
+                    found.Add(nodeMetadata.Name, nodeMetadata);
+                }
+            }
+
+            Assert.Equal(new[] { "large.bin", "small.txt" }, found.Keys.OrderBy(name => name));
+            Assert.Equal(FileRecoveryStatus.Resident, found["small.txt"].ChanceOfRecovery);
+            Assert.Equal(FileRecoveryStatus.Recoverable, found["large.bin"].ChanceOfRecovery);
+            Assert.Equal(@"E:\docs\large.bin", found["large.bin"].GetFileSystemNode().Path);
+            Assert.Equal(large.Length, found["large.bin"].GetFileSystemNode().Size);
+
+            FileSavingQueue fileSavingQueue = new FileSavingQueue();
+            foreach (INodeMetadata nodeMetadata in found.Values)
+            {
+                fileSavingQueue.Push(Path.Combine(folder, nodeMetadata.Name), nodeMetadata.GetFileSystemNode());
+            }
+            AssertWritten(Path.Combine(folder, "small.txt"), small);
+            AssertWritten(Path.Combine(folder, "large.bin"), large);
+        }
+
+        private static void AssertWritten(string path, byte[] expected)
+        {
+            SpinWait.SpinUntil(() => new FileInfo(path).Length == expected.Length, TimeSpan.FromSeconds(10));
+            Assert.Equal(expected, File.ReadAllBytes(path));
+        }
+
+        private static void Run(string command)
+        {
+            using Process process = Process.Start("bash", new[] { "-c", command });
+            process.WaitForExit();
+            Assert.Equal(0, process.ExitCode);
+        }
+    }
+}
