@@ -57,6 +57,7 @@ namespace UndoIt.Tests
             }
             AssertWritten(Path.Combine(folder, "small.txt"), small);
             AssertWritten(Path.Combine(folder, "large.bin"), large);
+            Directory.Delete(folder, true);
         }
 
         private static void AssertWritten(string path, byte[] expected)
