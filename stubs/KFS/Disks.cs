@@ -1,9 +1,11 @@
 // Stand-in for the outside library KFS (KFS.Disks): the machine's logical volumes, read raw.
 using KFS.FileSystems;
 using KFS.FileSystems.NTFS;
+using Microsoft.Win32.SafeHandles;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Text;
 
 namespace KFS.Disks
@@ -37,6 +39,7 @@ namespace KFS.Disks
     /// </summary>
     public class WinLogicalDisk : Disk, IFileSystemStore
     {
+        private const uint GENERIC_READ = 0x80000000;
         private readonly string path;
         private readonly Lazy<IFileSystem> fileSystem;
 
@@ -58,7 +61,7 @@ namespace KFS.Disks
         {
             try
             {
-                Stream volume = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                Stream volume = OpenVolume();
                 byte[] bootSector = new byte[512];
                 volume.Read(bootSector, 0, bootSector.Length);
                 if (Encoding.ASCII.GetString(bootSector, 3, 8) == "NTFS    ")
@@ -70,6 +73,27 @@ namespace KFS.Disks
             catch (IOException) { }
             catch (UnauthorizedAccessException) { }
             return null;
+        }
+
+        [DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
+        private static extern SafeFileHandle CreateFile(string fileName, uint desiredAccess, FileShare shareMode, IntPtr securityAttributes, FileMode creationDisposition, uint flagsAndAttributes, IntPtr templateFile);
+
+        /// <summary>
+        /// Opens the volume unbuffered, so that every read stays on whole sectors; a device path (\\.\C:)
+        /// through Windows' CreateFile, a disk image file as a plain file.
+        /// </summary>
+        private Stream OpenVolume()
+        {
+            if (!path.StartsWith(@"\\.\"))
+            {
+                return new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
+            }
+            SafeFileHandle handle = CreateFile(path, GENERIC_READ, FileShare.ReadWrite, IntPtr.Zero, FileMode.Open, 0, IntPtr.Zero);
+            if (handle.IsInvalid)
+            {
+                throw new IOException("Cannot open " + path, Marshal.GetHRForLastWin32Error());
+            }
+            return new FileStream(handle, FileAccess.Read, 1);
         }
 
         public override string ToString()
