@@ -60,9 +60,50 @@ namespace UndoIt.Tests
             Directory.Delete(folder, true);
         }
 
+        [Fact]
+        public void APushedFileIsMadeAtOnceSoThatTheNextUniqueNameSeesIt()
+        {
+            // SaveMultipleFiles picks "name (1).ext" when File.Exists finds a file pushed just before,
+            // while the queue may still be busy writing an earlier one.
+            string folder = Directory.CreateTempSubdirectory("undoit").FullName;
+            ManualResetEventSlim release = new ManualResetEventSlim();
+            FileSavingQueue fileSavingQueue = new FileSavingQueue();
+            fileSavingQueue.Push(Path.Combine(folder, "busy.txt"), new HeldNode(release));
+            fileSavingQueue.Push(Path.Combine(folder, "next.txt"), new HeldNode(release));
+
+            Assert.True(File.Exists(Path.Combine(folder, "next.txt")));
+            release.Set();
+            AssertWritten(Path.Combine(folder, "next.txt"), HeldNode.Data);
+            Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// A deleted file whose data can be read only once the test releases it.
+        /// </summary>
+        private class HeldNode : IFileSystemNode
+        {
+            public static readonly byte[] Data = { 1, 2, 3 };
+            private readonly ManualResetEventSlim release;
+
+            public HeldNode(ManualResetEventSlim release)
+            {
+                this.release = release;
+            }
+
+            public string Path => string.Empty;
+
+            public long Size => Data.Length;
+
+            public Stream GetStream()
+            {
+                release.Wait();
+                return new MemoryStream(Data);
+            }
+        }
+
         private static void AssertWritten(string path, byte[] expected)
         {
-            SpinWait.SpinUntil(() => new FileInfo(path).Length == expected.Length, TimeSpan.FromSeconds(10));
+            SpinWait.SpinUntil(() => File.Exists(path) && new FileInfo(path).Length == expected.Length, TimeSpan.FromSeconds(10));
             Assert.Equal(expected, File.ReadAllBytes(path));
         }
 
