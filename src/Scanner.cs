@@ -12,7 +12,7 @@ namespace UndoIt
     {
         private const ulong progressStep = 1000;
         private IFileSystem fileSystem;
-        private bool isCancelled;
+        private volatile bool isCancelled;
 
         public delegate void FileScannedDelegate(INodeMetadata _nodeMetadata);
         public delegate void ProgressScannedDelegate();
