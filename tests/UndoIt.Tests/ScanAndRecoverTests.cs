@@ -29,7 +29,7 @@ namespace UndoIt.Tests
             Run($"truncate -s 8M {image} && mkntfs -F -f -q {image} && ntfs-3g {image} {mount} && mkdir -p {mount}/docs {mount}/emptied");
             File.WriteAllBytes(Path.Combine(mount, "docs", "small.txt"), small);
             File.WriteAllBytes(Path.Combine(mount, "docs", "large.bin"), large);
-            Run($"rm {mount}/docs/small.txt {mount}/docs/large.bin && rmdir {mount}/emptied && umount {mount}");
+            Run($"rm -r {mount}/docs && rmdir {mount}/emptied && umount {mount}");
 
             // The record count and the record-by-record call, as StartScan and Scanner use them.
             FileSystemNTFS ntfs = (FileSystemNTFS)((IFileSystemStore)new WinLogicalDisk("E:", image)).FS;

@@ -99,8 +99,12 @@ namespace KFS.FileSystems.NTFS
                 MasterFileTableReference parent = fileName.ParentDirectory;
                 while (parent.RecordIndex != MasterFileTable.RootDirectoryIndex)
                 {
-                    FileNameAttribute parentName = FileName(fileSystem.masterFileTable[parent.RecordIndex]);
-                    if (parentName == null)
+                    MasterFileTableEntry parentEntry = fileSystem.masterFileTable[parent.RecordIndex];
+                    FileNameAttribute parentName = FileName(parentEntry);
+                    // Stop where the parent's record no longer holds that folder: it is no folder now, or it is in use
+                    // under another sequence number. A deleted folder's record is not in use, and keeps its name.
+                    if (parentName == null || (parentEntry.Flags & MasterFileTableEntryFlags.IsDirectory) == 0
+                        || ((parentEntry.Flags & MasterFileTableEntryFlags.InUse) != 0 && parentEntry.SequenceNumber != parent.RecordSequenceNumber))
                     {
                         break;
                     }
@@ -129,7 +133,8 @@ namespace KFS.FileSystems.NTFS
 
             public Stream GetStream()
             {
-                return data == null ? Stream.Null : entry.Open(data, FileAccess.Read);
+                // The attribute's own content, since MasterFileTableEntry.Open needs the parent folder to be live.
+                return data == null ? Stream.Null : new BufferStream(data.Content, FileAccess.Read);
             }
 
             private FileRecoveryStatus GetRecoveryStatus(NtfsFileSystem ntfs)
