@@ -10,6 +10,8 @@ namespace UndoIt
     {
         private bool _IsChecked;
 
+        private bool _IsRecoveried;
+
         public ImageSource Icon { get; set; }
 
         public string Name { get; set; }
@@ -41,6 +43,17 @@ namespace UndoIt
             }
         }
 
-        public bool IsRecoveried { get; set; }
+        public bool IsRecoveried
+        {
+            get { return _IsRecoveried; }
+            set
+            {
+                if (_IsRecoveried != value)
+                {
+                    _IsRecoveried = value;
+                    OnPropertyChanged("IsRecoveried");
+                }
+            }
+        }
     }
 }
