@@ -1,4 +1,5 @@
 using KFS.FileSystems;
+using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
@@ -20,23 +21,36 @@ namespace UndoIt
 
         /// <summary>
         /// Queues the node's data to be written to filePath. The file is made at once, so that a
-        /// name pushed next can be checked against it.
+        /// name pushed next can be checked against it. A file that cannot be made is not queued.
         /// </summary>
         public void Push(string filePath, IFileSystemNode node)
         {
-            File.Create(filePath).Dispose();
-            queue.Add(new KeyValuePair<string, IFileSystemNode>(filePath, node));
+            try
+            {
+                File.Create(filePath).Dispose();
+                queue.Add(new KeyValuePair<string, IFileSystemNode>(filePath, node));
+            }
+            catch (IOException) { }
+            catch (UnauthorizedAccessException) { }
         }
 
+        /// <summary>
+        /// A file that cannot be read or written is passed over, so that the next ones are still saved.
+        /// </summary>
         private void SaveFiles()
         {
             foreach (KeyValuePair<string, IFileSystemNode> file in queue.GetConsumingEnumerable())
             {
-                using (Stream input = file.Value.GetStream())
-                using (FileStream output = File.Create(file.Key))
+                try
                 {
-                    input.CopyTo(output);
+                    using (Stream input = file.Value.GetStream())
+                    using (FileStream output = File.Create(file.Key))
+                    {
+                        input.CopyTo(output);
+                    }
                 }
+                catch (IOException) { }
+                catch (UnauthorizedAccessException) { }
             }
         }
     }

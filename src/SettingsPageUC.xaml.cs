@@ -4,6 +4,8 @@ using System.Windows.Controls;
 using System.Windows.Navigation;
 
 using System.Diagnostics;
+using System.IO;
+using System.Net;
 using System.Threading;
 using System.Xml.Linq;
 
@@ -160,7 +162,20 @@ namespace UndoIt
                         stpDownload.Visibility = Visibility.Collapsed;
                     });
 
-                    string newVersion = XDocument.Load(App.versionLinkApp).Element("CurrentVersion").Value;
+                    string newVersion;
+                    try
+                    {
+                        newVersion = XDocument.Load(App.versionLinkApp).Element("CurrentVersion").Value;
+                    }
+                    catch (Exception ex) when (ex is IOException || ex is WebException)
+                    {
+                        this.Dispatcher.Invoke(() =>
+                        {
+                            tblCheckForUpdate.Visibility = Visibility.Visible;
+                            stpPleaseWaitingCheckForUpdate.Visibility = Visibility.Collapsed;
+                        });
+                        return;
+                    }
 
                     Thread.Sleep(1000);
 

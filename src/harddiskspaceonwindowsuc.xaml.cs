@@ -43,6 +43,8 @@ namespace UndoIt
         {
             if (getDrivesThread == null || getDrivesThread.ThreadState != System.Threading.ThreadState.Running)
             {
+                barChartList.Clear();
+                stpDrives.Children.Clear();
                 getDrivesThread = new Thread(() =>
                 {
                     foreach (DriveInfo driveInfo in DriveInfo.GetDrives())

@@ -77,6 +77,29 @@ namespace UndoIt.Tests
             Directory.Delete(folder, true);
         }
 
+        [Fact]
+        public void AFileThatCannotBeSavedLeavesTheQueueSavingTheNextOnes()
+        {
+            // A target that cannot be made, and a deleted file whose data cannot be read.
+            string folder = Directory.CreateTempSubdirectory("undoit").FullName;
+            FileSavingQueue fileSavingQueue = new FileSavingQueue();
+            fileSavingQueue.Push(Path.Combine(folder, "gone", "lost.txt"), new UnreadableNode());
+            fileSavingQueue.Push(Path.Combine(folder, "unreadable.txt"), new UnreadableNode());
+            fileSavingQueue.Push(Path.Combine(folder, "next.txt"), new HeldNode(new ManualResetEventSlim(true)));
+
+            AssertWritten(Path.Combine(folder, "next.txt"), HeldNode.Data);
+            Directory.Delete(folder, true);
+        }
+
+        private class UnreadableNode : IFileSystemNode
+        {
+            public string Path => string.Empty;
+
+            public long Size => 1;
+
+            public Stream GetStream() => throw new IOException("The disk could not be read.");
+        }
+
         /// <summary>
         /// A deleted file whose data can be read only once the test releases it.
         /// </summary>
