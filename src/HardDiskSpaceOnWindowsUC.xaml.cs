@@ -14,7 +14,7 @@ namespace UndoIt
     /// </summary>
     public partial class HardDiskSpaceOnWindowsUC : UserControl
     {
-        public const int numBitToGb = 1024 * 1024 * 1024;
+        public const int bytesPerGb = 1024 * 1024 * 1024;
         private List<BarChart> barChartList = new List<BarChart>();
         public static readonly RoutedEvent TapEvent = EventManager.RegisterRoutedEvent(
             name: "Tap",
@@ -56,9 +56,9 @@ namespace UndoIt
                                 VolumeLable = driveInfo.VolumeLabel,
                                 DiskName = driveInfo.Name,
                                 TotalSpace = Math.Round(driveInfo.TotalSize /
-                                             (double)numBitToGb, 1),
+                                             (double)bytesPerGb, 1),
                                 FreeSpace = Math.Round(driveInfo.TotalFreeSpace /
-                                            (double)numBitToGb, 1),
+                                            (double)bytesPerGb, 1),
                                 MaxWidth = 300,
                                 UsedWidth = 300 *
                                             ((driveInfo.TotalSize -
